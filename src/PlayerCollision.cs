@@ -13,7 +13,7 @@ public class PlayerCollision : MonoBehaviour {
 	}
 	void OnTriggerStay2D(Collider2D other){ // Trigger auslösen
 		if (other.gameObject.tag == "Player1") { // Wenn trigger player1 berührt				
-			 
+			pm.TakeDamage(other.gameObject);
 		}	
 		
 	}

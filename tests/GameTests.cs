@@ -36,4 +36,22 @@ public class GameTests {
 		Assert.Equal("Race", Scene);
 	}
 
+	[Fact]
+	public void HighPitchInTheObstacleCostsPlayer1OneLifeAndRespawnsIt() {
+		PlayerManager.P1life = PlayerManager.P2life = 5;
+		Play(1, new[] { (20.0, 200f, 0.8f) }, flag: "--keyboard");
+		At("Player1").position = At("Obstacle").position + new Vector3(0, 5, 0);
+		Program.Run("50");
+		Assert.Equal(5, PlayerManager.P1life);
+
+		Play(1, new[] { (20.0, 1000f, 0.8f) }, flag: "--keyboard");
+		At("Player1").position = At("Obstacle").position + new Vector3(0, 5, 0);
+		Program.Run("245");
+		Assert.Equal(4, PlayerManager.P1life);
+		Assert.Null(GameObject.Find("Player1(Clone)"));
+		Program.Run("15");
+		Assert.Equal(At("SpawnP1").position, At("Player1(Clone)").position);
+		PlayerManager.P1life = 5;
+	}
+
 }
