@@ -35,6 +35,7 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public bool loop;
 		bool playing;
+		static double[] weights;
 
 		public void Play() => playing = true;
 
@@ -54,7 +55,7 @@ namespace UnityEngine {
 		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) {
 			int n = samples.Length * 2;
 			var heard = Heard(n);
-			var weights = Window.BlackmanHarris(n);
+			if (weights?.Length != n) weights = Window.BlackmanHarris(n);
 			var x = new Complex[n];
 			for (int i = 0; i < n; i++) x[i] = heard[i] * weights[i];
 			Fourier.Forward(x, FourierOptions.NoScaling);
