@@ -81,8 +81,9 @@ public class MicrophoneInput : MonoBehaviour {
 	}
 
 	void StartRecording(int micNr){
-		if (Microphone.devices [micNr] == null) {
+		if (Microphone.devices.Length <= micNr) {
 			Debug.LogError ("No Recording!");
+			return;
 		}
 
 		audioSource.clip = Microphone.Start (Microphone.devices [micNr], true, 10, 44100);

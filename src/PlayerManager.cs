@@ -9,7 +9,7 @@ public class PlayerManager : MonoBehaviour {
 	public GameObject p1LifeUI;
 	public GameObject p2LifeUI;
 	/// <summary>
-	/// These are static, so the counts survive scene loads and are shared by every PlayerManager.
+	/// These are static, so the counts are shared by every PlayerManager; each race starts them at 5.
 	/// </summary>
 	public static int P1life=5, P2life=5;
 
@@ -30,7 +30,7 @@ public class PlayerManager : MonoBehaviour {
 
 	#region Methods
 	void Start () {
-		
+		P1life = P2life = 5;
 	}
 	
 
@@ -67,20 +67,23 @@ public class PlayerManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clones the current player object at its spawn point after the delay. That reference must
-	/// still be live when the wait ends.
+	/// Clones the current player object at its spawn point after the delay and destroys the original.
+	/// That reference must still be live when the wait ends.
 	/// </summary>
 	public IEnumerator SpawnPlayer (int player, float delay){
 
 		Debug.Log ("Spawning");
 		yield return new WaitForSeconds (delay);
+		GameObject old = player == 1 ? Player1 : Player2;
 
 		if (player == 1) {
 			Player1 = Instantiate(Player1, SpawnP1.transform.position, Quaternion.identity) as GameObject;
+			FindObjectOfType<CameraManager> ().target = Player1.transform;
 		} else if (player==2) {
 			Player2 = Instantiate(Player2, SpawnP2.transform.position, Quaternion.identity) as GameObject;
 		}
 
+		Destroy (old);
 		Debug.Log ("Player " + player + " spawned");
 		
 	}

@@ -28,6 +28,8 @@ namespace UnityEngine {
 			foreach (var c in g.components) clone.components.Add(c.CopyTo(clone));
 			return clone as T;
 		}
+
+		public static T FindObjectOfType<T>() where T : Object => Engine.Live().SelectMany(o => o.components).OfType<T>().FirstOrDefault();
 	}
 
 	public class GameObject : Object {

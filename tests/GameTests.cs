@@ -172,10 +172,14 @@ public class GameTests {
 	public void NoLivesLeftEndsTheRace() {
 		foreach (var lives in new[] { (0, 5), (5, 0) }) {
 			Play(1, Quiet);
+			Program.Run("1");
 			(PlayerManager.P1life, PlayerManager.P2life) = lives;
 			Program.Run("1");
 			Assert.Equal("MainMenu", Scene);
 		}
+		Engine.Load(1);
+		Program.Run("1");
+		Assert.Equal("Race", Scene);
 		PlayerManager.P1life = PlayerManager.P2life = 5;
 	}
 
@@ -183,10 +187,13 @@ public class GameTests {
 	public void F1RespawnsPlayer1TwoSecondsLater() {
 		Play(1, Quiet);
 		Program.Run("1 F1");
+		At("Player1").position = new Vector3(5, 0, 0);
 		Program.Run("95");
 		Assert.Null(GameObject.Find("Player1(Clone)"));
 		Program.Run("10");
 		Assert.Equal(At("SpawnP1").position, At("Player1(Clone)").position);
+		Assert.Null(GameObject.Find("Player1"));
+		Assert.Equal(0, At("Main Camera").position.x);
 	}
 
 	[Fact]
