@@ -77,10 +77,10 @@ public class PlayerManager : MonoBehaviour {
 		GameObject old = player == 1 ? Player1 : Player2;
 
 		if (player == 1) {
-			Player1 = Instantiate(Player1, SpawnP1.transform.position, Quaternion.identity) as GameObject;
+			Player1 = Instantiate(Player1, SpawnP1.transform.position, Quaternion.identity);
 			FindObjectOfType<CameraManager> ().target = Player1.transform;
 		} else if (player==2) {
-			Player2 = Instantiate(Player2, SpawnP2.transform.position, Quaternion.identity) as GameObject;
+			Player2 = Instantiate(Player2, SpawnP2.transform.position, Quaternion.identity);
 		}
 
 		Destroy (old);
@@ -92,7 +92,7 @@ public class PlayerManager : MonoBehaviour {
 
 		// A hit counts only while p1Damage is set and a fresh pitch reading exceeds 500 Hz.
 		// Clearing the flag limits it to one hit per arming, with a 5-second respawn.
-		if (player.tag == "Player1" && p1Damage==true && microScript1.GetComponent<MicrophoneInput> ().GetFundamentalFrequency () > 500) {
+		if (player.tag == "Player1" && p1Damage==true && microScript1.GetFundamentalFrequency () > 500) {
 			StartCoroutine (gm.GetComponent<PlayerManager>().SpawnPlayer (1, 5));
 			P1life--;
 			p1Damage = false;
@@ -100,7 +100,7 @@ public class PlayerManager : MonoBehaviour {
 		}
 
 		// Same rule for player 2, with a 2-second respawn.
-		if (player.tag == "Player2" && p2Damage==true && microScript2.GetComponent<MicrophoneInput> ().GetFundamentalFrequency () > 500) {
+		if (player.tag == "Player2" && p2Damage==true && microScript2.GetFundamentalFrequency () > 500) {
 			StartCoroutine (gm.GetComponent<PlayerManager> ().SpawnPlayer (2, 2));
 			P2life--;
 			p2Damage = false;
