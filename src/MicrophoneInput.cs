@@ -45,39 +45,37 @@ public class MicrophoneInput : MonoBehaviour {
 	public float GetAveragedVolume()
 	{
 		float[] data = new float[256];
-		float a = 0;
+		float sum = 0;
 		audioSource.GetOutputData (data, 0);
 		foreach(float s in data)
 		{
-			a += Mathf.Abs (s);
+			sum += Mathf.Abs (s);
 		}
-		return (a / 256);
+		return (sum / data.Length);
 	}
 
 	public float GetFundamentalFrequency()
 	{
-		float fundamentalFrequency = 0.0f;
 		float[] samples = new float[8192];
 
 		audioSource.GetSpectrumData (samples, 0, FFTWindow.BlackmanHarris);
 
-		float s = 0.0f;
-		int i = 0;
+		float maxSample = 0.0f;
+		int maxBin = 0;
 
-		// The loop starts at bin 1, skipping bin 0. Ties keep the lower bin, and silence leaves i
+		// The loop starts at bin 1, skipping bin 0. Ties keep the lower bin, and silence leaves maxBin
 		// at 0, which returns 0 Hz.
-		for (int j = 1; j < 8192; j++)
+		for (int j = 1; j < samples.Length; j++)
 		{
-			if (s < samples[j])
+			if (maxSample < samples[j])
 			{
-				s = samples[j];
-				i = j;
+				maxSample = samples[j];
+				maxBin = j;
 			}
 		}
 
 		// Bin index to Hz: bin 1000 gives 1000 * 11024 / 8192 ≈ 1345.7 Hz.
-		fundamentalFrequency = i * samplerate / 8192;
-		return fundamentalFrequency;
+		return maxBin * samplerate / samples.Length;
 	}
 
 	void StartRecording(int micNr){
