@@ -38,7 +38,6 @@ public class GameTests {
 
 	[Fact]
 	public void HighPitchInTheObstacleCostsPlayer1OneLifeAndRespawnsIt() {
-		PlayerManager.P1life = PlayerManager.P2life = 5;
 		Play(1, new[] { (20.0, 200f, 0.8f) }, flag: "--keyboard");
 		At("Player1").position = At("Obstacle").position + new Vector3(0, 5, 0);
 		Program.Run("50");
@@ -51,7 +50,6 @@ public class GameTests {
 		Assert.Null(GameObject.Find("Player1(Clone)"));
 		Program.Run("15");
 		Assert.Equal(At("SpawnP1").position, At("Player1(Clone)").position);
-		PlayerManager.P1life = 5;
 	}
 
 	[Fact]
@@ -180,7 +178,6 @@ public class GameTests {
 		Engine.Load(1);
 		Program.Run("1");
 		Assert.Equal("Race", Scene);
-		PlayerManager.P1life = PlayerManager.P2life = 5;
 	}
 
 	[Fact]
